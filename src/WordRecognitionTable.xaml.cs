@@ -1,0 +1,319 @@
+namespace AudiogramChartControl
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows.Controls;
+    using System.Windows.Data;
+    using System.Windows.Markup;
+    using System.Windows.Media;
+    using AudiogramChartControlFormat200;
+    using System.Windows;
+
+    /// <summary>
+    /// Interaction logic for WordRecognitionTable.xaml
+    /// </summary>
+    public partial class WordRecognitionTable : UserControl, IComponentConnector
+    {
+        private int _RegionCode;
+
+        private int _LanguageCode;
+
+        /// <summary>
+        /// The grid lines default to light gray and a thickness of 1.0 device-independent units
+        /// when no value is set.
+        /// </summary>
+        public static DependencyProperty GridLineBrushProperty = DependencyProperty.Register("GridLineBrush", typeof(Brush), typeof(WordRecognitionTable), new PropertyMetadata(Brushes.LightGray));
+        public static DependencyProperty GridLineThicknessProperty = DependencyProperty.Register("GridLineThickness", typeof(double), typeof(WordRecognitionTable), new PropertyMetadata(1.0));
+
+        /// <summary>
+        /// The country in which the instrument is <em>physically</em> applied to the subject.  Shall conform
+        /// to the ISO 3166 numeric convention. The default is <c>840</c> (USA).
+        /// </summary>
+        public int RegionCode
+        {
+            get => this._RegionCode;
+            set
+            {
+                // Zero and negative region values become 840 before the list check, so a value
+                // that was never set cannot reach the list lookup.
+                value = (value > 0) ? value : 840;
+                // A region is kept only if it appears in SupportedLCIDs, which also gates
+                // LanguageCode. For example 0 becomes 840 at the line above, and 1030 is kept as
+                // it is.
+                value = (WordRecognitionTable.SupportedLCIDs.Contains(value)) ? value : 840;
+                // Refresh runs only when the stored value actually changes, so assigning the same
+                // region again does not redraw.
+                if (value != this._RegionCode)
+                {
+                    this._RegionCode = value;
+                    this.Refresh();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Language to use for boilerplate components of the table.  The default is <c>1033</c> (English, United States).
+        /// </summary>
+        public int LanguageCode
+        {
+            get => this._LanguageCode;
+            set
+            {
+                // Unlike RegionCode there is no positivity check here. Any value not in
+                // SupportedLCIDs, including zero or a negative number, becomes 1033.
+                value = (WordRecognitionTable.SupportedLCIDs.Contains(value)) ? value : 1033;
+                if (value != this._LanguageCode)
+                {
+                    this._LanguageCode = value;
+                    this.Refresh();
+                }
+            }
+        }
+
+        public Brush GridLineBrush
+        {
+            get
+            {
+                return (Brush)this.GetValue(GridLineBrushProperty);
+            }
+            set
+            {
+                this.SetValue(GridLineBrushProperty, value);
+            }
+        }
+
+        public double GridLineThickness
+        {
+            get
+            {
+                return (double)this.GetValue(GridLineThicknessProperty);
+            }
+            set
+            {
+                this.SetValue(GridLineThicknessProperty, value);
+            }
+        }
+
+        /// <summary>
+        /// This must be an object of type AudiogramData, AudiogramDef or <b>null</b>.
+        /// </summary>
+        public object AudiogramAction
+        {
+            get
+            {
+                return (object)this.GetValue(AudiogramActionProperty);
+            }
+            set
+            {
+                this.SetValue(AudiogramActionProperty, value);
+            }
+        }
+
+        private readonly Binding gridlinebrush;
+
+        private readonly Binding gridlinethickness;
+
+        internal object _AudiogramData;
+
+        /// <summary>
+        /// ActionProperty
+        /// </summary>
+        public static DependencyProperty AudiogramActionProperty = DependencyProperty.Register("AudiogramAction",
+                                                                                                    typeof(Object),
+                                                                                                    typeof(WordRecognitionTable),
+                                                                                                    new FrameworkPropertyMetadata((Object)null,
+                                                                                                        FrameworkPropertyMetadataOptions.AffectsRender,
+                                                                                                        WordRecognitionTable.OnAudiogramChanged));
+
+        public WordRecognitionTable.WordRecognitionData _data;
+
+
+        /// <summary>
+        /// Callback for when the Audiogram action has changed.
+        /// </summary>
+        /// <param name="obj">Object.</param>
+        /// <param name="args">Arguments.</param>
+        public static void OnAudiogramChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+        }
+
+        private Exception convertException;
+
+        private Nullable<TAudioSession200> audiogram;
+
+        /// <summary> Creates and initializes the WordRecognitionTable.</summary>
+        public WordRecognitionTable()
+        {
+            this.InitializeComponent();
+            // These bindings take the control itself as their source, so any element bound through
+            // them follows later changes to GridLineBrush and GridLineThickness without being
+            // rebuilt.
+            this.gridlinebrush = new Binding(nameof(this.GridLineBrush))
+            {
+                Source = this
+            };
+            this.gridlinethickness = new Binding(nameof(this.GridLineThickness))
+            {
+                Source = this
+            };
+        }
+
+        /// <summary>
+        /// Updates the audiogram with the audiogram data.
+        /// </summary>
+        public void ParseAudiogramData()
+        {
+        }
+
+        /// <summary>
+        /// Refreshes the table given the current property settings.
+        /// </summary>
+        private void Refresh()
+        {
+            // The cached session and the last conversion error are dropped together, so a stale
+            // error never outlives the data it came from.
+            this.audiogram = null;
+            this.convertException = null;
+        }
+
+        /// <summary>
+        /// Clears all <see cref="WordRecognitionTable.WordRecognitionDataRow"/> properties.
+        /// </summary>
+        /// <param name="dr">The <see cref="WordRecognitionTable.WordRecognitionDataRow"/> to clear.</param>
+        private static void ClearWordRecognitionDataRow(WordRecognitionDataRow dr)
+        {
+        }
+
+        /// <summary>
+        /// Determines whether the supplied array is to be considered valid.
+        /// </summary>
+        /// <param name="vals">The array to examine.</param>
+        /// <returns><c>true</c> if valid, otherwise <c>false</c>.</returns>
+        private static bool IsValid(int e, int[] vals)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Convenience function to convert an integer to a string.
+        /// </summary>
+        /// <param name="v">The integer to convert.</param>
+        /// <returns>String of the supplied integer, or "n/a" if it is not set.</returns>
+        private static string Int2String(int v)
+        {
+            // Int32.MinValue is the marker for an unset value. For example Int32.MinValue gives
+            // "n/a" and 42 gives "42".
+            return v == Int32.MinValue ? "n/a" : string.Format("{0}", v);
+        }
+
+        /// <summary>
+        /// Fields of the word recognition data.
+        /// </summary>
+        private enum gField
+        {
+            /// <summary>
+            /// The members map to the positions 0 to 3 in this order, so reordering them changes
+            /// any index derived from them.
+            /// </summary>
+            Intensity1,
+            Intensity2,
+            Score,
+            Words
+        };
+
+        /// <summary>
+        /// This one public list gates both RegionCode and LanguageCode, so adding or removing an
+        /// entry changes what both setters accept.
+        /// </summary>
+        public static List<int> SupportedLCIDs = new List<int>
+            {
+                1053,
+                1030,
+                4105,
+                1046,
+                1045,
+                2070,
+            };
+
+
+        /// <summary>
+        /// WordRecognitionDataRow properties.
+        /// </summary>
+        public class WordRecognitionDataRow
+        {
+            private string pctMask;
+
+            private string stimulusMask;
+
+            private string mask;
+
+            private string pctNoise;
+
+            private string stimulusNoise;
+
+            private string noise;
+
+            private Ear earValue;
+
+            public string PctMask
+            {
+                get => this.pctMask; set => this.pctMask = value;
+            }
+            public string StimulusMask
+            {
+                get => this.stimulusMask; set => this.stimulusMask = value;
+            }
+            public string Mask
+            {
+                get => this.mask; set => this.mask = value;
+            }
+            public string PctNoise
+            {
+                get => this.pctNoise; set => this.pctNoise = value;
+            }
+            public string StimulusNoise
+            {
+                get => this.stimulusNoise; set => this.stimulusNoise = value;
+            }
+            public string Noise
+            {
+                get => this.noise; set => this.noise = value;
+            }
+            public Ear ear
+            {
+                get => this.earValue; set => this.earValue = value;
+            }
+        };
+
+        /// <summary>
+        /// WordRecognitionData class.
+        /// </summary>
+        public class WordRecognitionData
+        {
+            private WordRecognitionDataRow left;
+
+            private WordRecognitionDataRow right;
+
+            private WordRecognitionDataRow binaural;
+
+            private WordRecognitionDataRow soundField;
+
+            private WordRecognitionDataRow soundFieldAided;
+
+            private WordRecognitionDataRow soundFieldAided2;
+
+            public WordRecognitionDataRow L { get => this.left; set => this.left = value; }
+
+            public WordRecognitionDataRow R { get => this.right; set => this.right = value; }
+
+            public WordRecognitionDataRow Binaural { get => this.binaural; set => this.binaural = value; }
+
+            public WordRecognitionDataRow SF { get => this.soundField; set => this.soundField = value; }
+
+            public WordRecognitionDataRow SF_A { get => this.soundFieldAided; set => this.soundFieldAided = value; }
+
+            public WordRecognitionDataRow SF_A2 { get => this.soundFieldAided2; set => this.soundFieldAided2 = value; }
+        }
+
+    }
+}
