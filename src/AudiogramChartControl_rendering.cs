@@ -16,6 +16,8 @@ namespace AudiogramChartControl
     /// </summary>
     public partial class AudiogramChartControl : UserControl
     {
+        // Localization: the LCIDs that the legend has texts for.
+        public static List<Int32> SupportedLCIDs = new List<int>() { 1043, 1033, 3082, 1030, 1031, 1035, 1040, 1044, 2070, 1049, 1053, 1058, 1027, 1032, 1055, 1045, 1038, 1025, 1063, 1062, 1041, 2052, 1028, 2067 };
         private int vxOffset;
         private int vyOffset;
         private int vxGridSpacing;

@@ -48,9 +48,9 @@ namespace AudiogramChartControl
             {
                 // Zero and negative values become 840 before the list lookup.
                 value = (value > 0) ? value : 840;
-                // Accepted regions come from AudiogramChart.SupportedLCIDs, not from this
+                // Accepted regions come from AudiogramChartControl.SupportedLCIDs, not from this
                 // control's own list, so editing that list changes what this setter keeps.
-                value = (AudiogramChart.SupportedLCIDs.Contains(value)) ? value : 840;
+                value = (AudiogramChartControl.SupportedLCIDs.Contains(value)) ? value : 840;
                 if (value != this._RegionCode)
                 {
                     this._RegionCode = value;
@@ -67,9 +67,9 @@ namespace AudiogramChartControl
             get => this._LanguageCode;
             set
             {
-                // Any value missing from AudiogramChart.SupportedLCIDs becomes 1033. Refresh only
+                // Any value missing from AudiogramChartControl.SupportedLCIDs becomes 1033. Refresh only
                 // runs when the result differs from the stored value.
-                value = (AudiogramChart.SupportedLCIDs.Contains(value)) ? value : 1033;
+                value = (AudiogramChartControl.SupportedLCIDs.Contains(value)) ? value : 1033;
                 if (value != this._LanguageCode)
                 {
                     this._LanguageCode = value;

@@ -7,7 +7,7 @@ using audtestInformationCNTLibrary;
 namespace AudiogramChartControl
 {
     /// <summary>
-    /// Builds the plotted tone curves from a session. The tables below act as filters: an int[]
+    /// Builds the plotted tone and speech curves from a session. The tables below act as filters: an int[]
     /// that is null accepts any value for that field.
     /// </summary>
     internal class AudiogramCurves
@@ -515,7 +515,8 @@ namespace AudiogramChartControl
 
         /// <summary>
         /// Parses threshold curves first and UCL curves second, all into the same meassurements
-        /// list. Each AudiogramMeassurements it adds holds exactly one frequency point.
+        /// list, then the speech tests into speechmeassurements. Each entry it adds holds exactly
+        /// one point.
         /// </summary>
         internal AudiogramCurves(TAudioSession200 audiogram)
         {
@@ -578,8 +579,9 @@ namespace AudiogramChartControl
                                         }
                                         am.ear = Ear.Right;
                                         am.Meassurements = new SortedDictionary<int, KeyValuePair<int, TestType>>();
-                                        am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)tpb.pointlevel, TestType.THR));
+                                        am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)tpb.pointlevel, audtests.tt));
                                         meassurements.Add(am);
+                                        NoteRange((int)tpb.pointfrequency, (int)tpb.pointlevel);
                                         bHasData = true;
                                         //Stop Loop from the main beginning 'for' as soon as the point is found.
                                         break;
@@ -606,14 +608,16 @@ namespace AudiogramChartControl
                                                 // The level is lowered by 14.2 dB and rounded when
                                                 // this frequency's standard is "EARTH PHON
                                                 // IEC60318-1". For example, 40 becomes 25.8, which
-                                                // rounds to 26. This changes tpb in place, so the
-                                                // stored session value is altered.
+                                                // rounds to 26. Only the local copy is corrected, so
+                                                // the session keeps its stored value.
+                                                decimal level = tpb.pointlevel;
                                                 if (InfInstrumentEditNoHszPage2.ear4teststandardtr03[(int)tpb.pointfrequency] == "EARTH PHON IEC60318-1")
                                                 {
-                                                    tpb.pointlevel = decimal.Round(tpb.pointlevel - 14.2m);
+                                                    level = decimal.Round(level - 14.2m);
                                                 }
-                                                am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)tpb.pointlevel, TestType.THR));
+                                                am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)level, audtests.tt));
                                                 meassurements.Add(am);
+                                                NoteRange((int)tpb.pointfrequency, (int)level);
                                                 bHasData = true;
                                                 //Stop Loop from the main beginning 'for' as soon as the point is found.
                                                 break;
@@ -722,12 +726,14 @@ namespace AudiogramChartControl
                                         if (mc.dpfilter == TDigFilter.T1)
                                         {
                                             am.Meassurements = new SortedDictionary<int, KeyValuePair<int, TestType>>();
+                                            decimal level = tpb.pointlevel;
                                             if (InfInstrumentEditNoHszPage2.ear4teststandardtr03[(int)tpb.pointfrequency] == "EARTH PHON IEC60318-1")
                                             {
-                                                tpb.pointlevel = decimal.Round(tpb.pointlevel - 14.2m);
+                                                level = decimal.Round(level - 14.2m);
                                             }
-                                            am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)tpb.pointlevel, TestType.UCL));
+                                            am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)level, audtests.tt));
                                             meassurements.Add(am);
+                                            NoteRange((int)tpb.pointfrequency, (int)level);
                                             // Both break statements leave the point loop after the
                                             // first matching point, even when its filter is not T1
                                             // and nothing is added.
@@ -760,7 +766,71 @@ namespace AudiogramChartControl
                 present type: 1
                 */
             }
+            {
+                // speech tests: each test takes the first entry of the DL, SRT, MCL and UCL
+                // tables that its codes and its masking fit.
+                speechmeassurements = new List<AudiogramSpeechMeassurements>();
+                AudTests[][] speechtables = { audtests_SpeechDLAudiogram, audtests_SpeechSRTAudiogram, audtests_SpeechMCLAudiogram, audtests_SpeechUCLAudiogram };
+                foreach (TSpeechTest stest in audiogram.audiometry.SpeechTests)
+                {
+                    bool bHasData = false;
+                    foreach (AudTests[] table in speechtables)
+                    {
+                        foreach (AudTests audtests in table)
+                        {
+                            if (!(IsValid(stest.speechthresholdtype, audtests.tspeechthresholdtype) &&
+                                IsValid((int)stest.signaltype1, audtests.tsignaltype1) &&
+                                IsValid((int)stest.signaloutput1, audtests.tsignaloutput1) &&
+                                IsValid((int)stest.auxparam1, audtests.tauxparam1) &&
+                                IsValid((int)stest.signaltype2, audtests.tsignaltype2) &&
+                                IsValid((int)stest.hicondition, audtests.thiconditions1)))
+                                continue;
 
+                            // A point is (speech level dB, masking or noise level dB, score %,
+                            // words), Int32.MinValue where not set; one without a level is
+                            // not drawn.
+                            foreach (int[] point in stest.points)
+                            {
+                                bool fits = (audtests.maskingtest == MaskingTest2.Unmasked) || (audtests.maskingtest == MaskingTest2.NoMasking)
+                                    ? HasNoSpeechMaskingValues(point[0], point[1], (int)stest.signaltype2, audtests.tsignaltype2)
+                                    : HasSpeechMaskingValues(point[0], point[1], (int)stest.signaltype2, audtests.tsignaltype2);
+                                if (!fits || point[0] == Int32.MinValue)
+                                    continue;
+
+                                AudiogramSpeechMeassurements am = new AudiogramSpeechMeassurements();
+                                am.MarkerType = CurveMarkers.DefaultMarker;
+                                switch ((int)stest.signaloutput1)
+                                {
+                                    case 22: am.ear = Ear.Left; break;
+                                    case 21: am.ear = Ear.Right; break;
+                                    case 20: am.ear = Ear.Binural; break;
+                                    default: am.ear = Ear.NoEar; break;
+                                }
+                                am.Meassurements = new SortedDictionary<int, KeyValuePair<int, TestType>>();
+                                am.Meassurements.Add(point[0], new KeyValuePair<int, TestType>(point[2], audtests.tt));
+                                speechmeassurements.Add(am);
+                                bHasData = true;
+                            }
+                            if (bHasData)
+                                break;
+                        }
+                        if (bHasData)
+                            break;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Notes whether an added tone point lies above 8 kHz or above 120 dB, which the chart
+        /// reads to widen its axes.
+        /// </summary>
+        private void NoteRange(int frequency, int level)
+        {
+            if (frequency > 8000)
+                bHasMeassuremtsAbove8K = true;
+            if (level > 120)
+                bHasMeassuremtsBelow120Db = true;
         }
 
         /// <summary>
@@ -788,7 +858,7 @@ namespace AudiogramChartControl
         /// Set membership test. A null set means "no constraint" and always matches. An empty array
         /// never matches.
         /// </summary>
-        static bool IsValid(int e, int[] vals)
+        static internal bool IsValid(int e, int[] vals)
         {
             if (vals == null)
                 return true;

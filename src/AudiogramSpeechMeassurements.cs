@@ -5,7 +5,8 @@ namespace AudiogramChartControl
     internal class AudiogramSpeechMeassurements
     {
         /// <summary>
-        /// Same layout as the tone measurements: frequency maps to a pair of (level, test type).
+        /// Maps the speech level in dB to a pair of (score in %, test type). The score is
+        /// Int32.MinValue where the point has none.
         /// </summary>
         internal SortedDictionary<int, KeyValuePair<int, TestType>> Meassurements;
         internal Ear ear;

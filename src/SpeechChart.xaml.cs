@@ -9,12 +9,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using BusinessLogic;
-using BusinessLogic.API.Interfaces;
-using BusinessLogic.API.Enums;
-using AudiogramChartControl.Library;
-using BusinessLogic.API.Data;
-using BusinessLogic_Internal.Data;
-using BusinessLogic.API;
 
 namespace AudiogramChartControl
 {

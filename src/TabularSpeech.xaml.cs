@@ -1,12 +1,4 @@
 using BusinessLogic;
-using BusinessLogic.API;
-using BusinessLogic.API.Calculations;
-using BusinessLogic.API.Data;
-using BusinessLogic.API.Enums;
-using BusinessLogic.API.Interfaces;
-using BusinessLogic.API.Library;
-using BusinessLogic_Internal.Data;
-using BusinessLogic_Internal.Library;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace AudiogramChartExample
+{
+    public partial class App : Application
+    {
+    }
+}
