@@ -8,6 +8,9 @@ using AudiometryGraphTestName = audtestInformationCNTLibrary.AudiometryGraphTest
 using System.Windows.Shapes;
 using log4net;
 using System.Windows.Data;
+using System.Globalization;
+using System.Linq;
+using AudiogramChartControlFormat200;
 
 namespace AudiogramChartControl
 {
@@ -345,11 +348,18 @@ namespace AudiogramChartControl
 
         private void addElement(UIElement elm)
         {
+            if (this.Content is Panel panel)
+            {
+                panel.Children.Add(elm);
+            }
         }
 
         private void clearElements()
         {
-
+            if (this.Content is Panel panel)
+            {
+                panel.Children.Clear();
+            }
         }
 
         private readonly Dictionary<int, KeyValuePair<double, string>> series = new Dictionary<int, KeyValuePair<double, string>>();
@@ -362,6 +372,8 @@ namespace AudiogramChartControl
         /// </summary>
         public AudiogramChartControl()
         {
+            xpoints = new Dictionary<int, double>();
+            ypoints = new Dictionary<int, double>();
             GridLineBrush = Brushes.LightGray;
             GridLineThickness = 1.0;
             AutoSizeOnWidthHeight = true;
@@ -390,86 +402,385 @@ namespace AudiogramChartControl
 
         private void AudiogramChartControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            this.Refresh();
         }
+
+        /// <summary>
+        /// The column spacing in use, configured or fitted to the control's width.
+        /// </summary>
+        private double xColumnSpacing;
+
+        /// <summary>
+        /// Fills series and xpoints with the frequency columns and ypoints with the dB rows, at
+        /// the scaled offsets and spacings, or fitted to UseWidth and UseHeight when
+        /// AutoSizeOnWidthHeight.
+        /// </summary>
         private void CalculateSeries()
         {
+            List<int> frequencies = new List<int> { 125, 250, 500, 1000, 2000, 4000, 8000 };
+            if (_DrawOddyFrequencies)
+            {
+                frequencies.AddRange(new int[] { 750, 1500, 3000, 6000 });
+            }
+            if (_UseHighFrequencies || (UseHighFreqIfPresent && Audiogram != null && Audiogram.bHasMeassuremtsAbove8K))
+            {
+                frequencies.AddRange(new int[] { 10000, 12500, 16000 });
+            }
+            frequencies.Sort();
 
+            int bottom = _yAxisBottom;
+            if (Use130DbIfPresent && Audiogram != null && Audiogram.bHasMeassuremtsBelow120Db)
+            {
+                bottom = Math.Max(bottom, 130);
+            }
+            int step = Math.Max(1, dBStep);
+            List<int> levels = new List<int>();
+            for (int db = _yAxisTop; db <= bottom; db += step)
+            {
+                levels.Add(db);
+            }
+
+            xColumnSpacing = _xGridSpacing;
+            double ySpacing = _yGridSpacing;
+            if (AutoSizeOnWidthHeight)
+            {
+                xColumnSpacing = (UseWidth - 2 * _xOffset) / Math.Max(1, frequencies.Count - 1);
+                ySpacing = (UseHeight - 2 * _yOffset) / Math.Max(1, levels.Count - 1);
+            }
+
+            series.Clear();
+            xpoints.Clear();
+            ypoints.Clear();
+            for (int i = 0; i < frequencies.Count; i++)
+            {
+                int f = frequencies[i];
+                double x = _xOffset + i * xColumnSpacing;
+                xpoints[f] = x;
+                series[f] = new KeyValuePair<double, string>(x, f >= 1000 ? (f / 1000.0).ToString("0.#", CultureInfo.InvariantCulture) + "k" : f.ToString(CultureInfo.InvariantCulture));
+            }
+            for (int j = 0; j < levels.Count; j++)
+            {
+                ypoints[levels[j]] = _yOffset + j * ySpacing;
+            }
         }
+
+        /// <summary>
+        /// The width the offsets, the column spacing and the frequency series need.
+        /// </summary>
         public double GetNeededWidth()
         {
-
-            return 100.0;
+            return 2 * _xOffset + Math.Max(0, series.Count - 1) * _xGridSpacing;
         }
+
+        /// <summary>
+        /// The height the offsets, the row spacing and the dB rows need.
+        /// </summary>
         public double GetNeededHeight()
         {
-            return 100.0;
+            return 2 * _yOffset + Math.Max(0, ypoints.Count - 1) * _yGridSpacing;
         }
+
+        /// <summary>
+        /// An explicit nonzero Width wins, otherwise the laid-out ActualWidth, as in the legend.
+        /// </summary>
         double UseWidth
         {
             get
             {
-                return (0);
+                return (!double.IsNaN(this.Width) && this.Width != 0) ? this.Width : this.ActualWidth;
             }
         }
         double UseHeight
         {
             get
             {
-                return (0);
+                return (!double.IsNaN(this.Height) && this.Height != 0) ? this.Height : this.ActualHeight;
             }
         }
         protected override void OnRender(DrawingContext drawingContext)
         {
+            base.OnRender(drawingContext);
+            this.Refresh();
         }
 
+        /// <summary>
+        /// Clears the canvas and draws the chart of AudiogramAction again. No data, or an error
+        /// while parsing or drawing, is shown as a message.
+        /// </summary>
         public void Refresh()
         {
+            clearElements();
+            ParseAudiogramData();
+            if (convertException == null && Audiogram != null)
+            {
+                try
+                {
+                    CalculateSeries();
+                    DrawGridLines();
+                    DrawMeassurements();
+                    return;
+                }
+                catch (Exception e)
+                {
+                    convertException = e;
+                    clearElements();
+                }
+            }
+            DisplayChartMessage(convertException != null ? convertException.Message : "No audiogram data");
         }
 
 
         void DisplayChartMessage(string msg)
         {
+            addElement(CreateLabel(msg, _xOffset, _yOffset, _LegendFontSize));
         }
 
+        /// <summary>
+        /// A text at (left, top), in fontsize where that is set.
+        /// </summary>
+        internal static TextBlock CreateLabel(string text, double left, double top, double fontsize)
+        {
+            TextBlock tb = new TextBlock { Text = text };
+            if (fontsize > 0)
+            {
+                tb.FontSize = fontsize;
+            }
+            tb.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+            Canvas.SetLeft(tb, left);
+            Canvas.SetTop(tb, top);
+            return tb;
+        }
 
         void DrawGridLines()
         {
+            double left = xpoints.Values.Min();
+            double right = xpoints.Values.Max();
+            double top = ypoints.Values.Min();
+            double bottom = ypoints.Values.Max();
+            foreach (KeyValuePair<int, KeyValuePair<double, string>> column in series)
+            {
+                double x = column.Value.Key;
+                addElement(new Line { X1 = x, Y1 = top - _yGridSnippet, X2 = x, Y2 = bottom, Stroke = GridLineBrush, StrokeThickness = GridLineThickness });
+                TextBlock label = CreateLabel(column.Value.Value, x, 0, _LegendFontSize);
+                Canvas.SetLeft(label, x - label.DesiredSize.Width / 2);
+                Canvas.SetTop(label, top - _yGridSnippet - label.DesiredSize.Height);
+                addElement(label);
+            }
+            foreach (KeyValuePair<int, double> row in ypoints)
+            {
+                addElement(new Line { X1 = left - _xGridSnippet, Y1 = row.Value, X2 = right, Y2 = row.Value, Stroke = GridLineBrush, StrokeThickness = GridLineThickness });
+                TextBlock label = CreateLabel(row.Key.ToString(CultureInfo.InvariantCulture), 0, row.Value, _LegendFontSize);
+                Canvas.SetLeft(label, left - _xGridSnippet - label.DesiredSize.Width - 2);
+                Canvas.SetTop(label, row.Value - label.DesiredSize.Height / 2);
+                addElement(label);
+            }
         }
 
 
         private AudiogramCurves Audiogram;
+
+        /// <summary>
+        /// Reads the session of AudiogramAction into Audiogram; an error is kept in
+        /// convertException.
+        /// </summary>
         void ParseAudiogramData()
         {
+            _AudiogramData = AudiogramAction;
+            Audiogram = null;
+            convertException = null;
+            if (_AudiogramData is IAudiogramData data)
+            {
+                try
+                {
+                    Audiogram = new AudiogramCurves(data.AudioSession);
+                }
+                catch (Exception e)
+                {
+                    convertException = e;
+                }
+            }
         }
 
 
 
         /// <summary>
-        /// Draws only the first parsed curve, so meassurements must hold at least one entry or the
-        /// index throws.
+        /// Draws every parsed curve of the ears ShowEar shows (Binural shows all), then joins the
+        /// points of one ear and test type in frequency order with the locale's line.
         /// </summary>
         void DrawMeassurements()
         {
-            this.DrawMeassurements(Audiogram.meassurements[0]);
+            Dictionary<KeyValuePair<Ear, TestType>, SortedDictionary<int, Point>> curves = new Dictionary<KeyValuePair<Ear, TestType>, SortedDictionary<int, Point>>();
+            foreach (AudiogramMeassurements am in Audiogram.meassurements)
+            {
+                if (ShowEar != Ear.Binural && am.ear != ShowEar)
+                    continue;
+                this.DrawMeassurements(am);
+                foreach (KeyValuePair<int, KeyValuePair<int, TestType>> p in am.Meassurements)
+                {
+                    if (!xpoints.ContainsKey(p.Key))
+                        continue;
+                    KeyValuePair<Ear, TestType> key = new KeyValuePair<Ear, TestType>(am.ear, p.Value.Value);
+                    if (!curves.ContainsKey(key))
+                        curves[key] = new SortedDictionary<int, Point>();
+                    curves[key][p.Key] = new Point(xpoints[p.Key], ypoints[FindClosestdB(p.Value.Key)]);
+                }
+            }
+            foreach (KeyValuePair<KeyValuePair<Ear, TestType>, SortedDictionary<int, Point>> curve in curves)
+            {
+                CurveType? forced;
+                CurveType ct = LocaleMapper.Instance.LookupDrawCurveForLocale(curve.Key.Value, RegionCode, out forced);
+                if (curve.Key.Key == Ear.Right)
+                {
+                    ct = forced ?? CurveType.Line;
+                }
+                Polyline line = CreateCurve(ct, curve.Value.Values, GetBrush4Ear(curve.Key.Key), GridLineThickness * 2);
+                if (line != null)
+                {
+                    addElement(line);
+                }
+            }
         }
+
+        /// <summary>
+        /// The line through points for a curve type: Line solid, Interrupted dashed, Free dotted;
+        /// null for Specs (markers only).
+        /// </summary>
+        internal static Polyline CreateCurve(CurveType ct, IEnumerable<Point> points, Brush brush, double thickness)
+        {
+            if (ct == CurveType.Specs)
+                return null;
+            Polyline line = new Polyline { Points = new PointCollection(points), Stroke = brush, StrokeThickness = thickness };
+            if (ct == CurveType.Interrupted)
+                line.StrokeDashArray = new DoubleCollection { 4, 2 };
+            else if (ct == CurveType.Free)
+                line.StrokeDashArray = new DoubleCollection { 1, 2 };
+            return line;
+        }
+
+        /// <summary>
+        /// The dB row nearest to db.
+        /// </summary>
         int FindClosestdB(int db)
         {
-            return 0;
+            int closest = db;
+            double distance = double.MaxValue;
+            foreach (int row in ypoints.Keys)
+            {
+                if (Math.Abs(row - db) < distance)
+                {
+                    distance = Math.Abs(row - db);
+                    closest = row;
+                }
+            }
+            return closest;
         }
 
         void DrawMeassurements(AudiogramMeassurements am)
         {
-
+            foreach (KeyValuePair<int, KeyValuePair<int, TestType>> p in am.Meassurements)
+            {
+                if (xpoints.ContainsKey(p.Key))
+                {
+                    DrawMarker(xpoints[p.Key], ypoints[FindClosestdB(p.Value.Key)], am, p.Value.Value);
+                }
+            }
         }
 
-        Brush GetBrush4Ear(Ear ear)
+        /// <summary>
+        /// Every control draws an ear in Ear2Brush's colour.
+        /// </summary>
+        internal static Brush GetBrush4Ear(Ear ear)
         {
-            return new SolidColorBrush();
+            return (Brush)new Ear2Brush().Convert(ear, typeof(Brush), null, CultureInfo.InvariantCulture);
         }
 
         void DrawMarker(double centerx, double centery, AudiogramMeassurements am, TestType tt)
         {
+            CurveMarkers marker = am.MarkerType == CurveMarkers.NoResp ? CurveMarkers.NoResp : LocaleMapper.Instance.LookupActualMarkerForLocale(tt, RegionCode);
+            double size = _MarkerSize * BaseScaleSymbols;
+            if (AutoScaleSymbols && _xGridSpacing > 0)
+            {
+                size *= xColumnSpacing / _xGridSpacing;
+            }
+            addElement(CreateMarker(marker, centerx, centery, size, GetBrush4Ear(am.ear)));
+        }
 
+        /// <summary>
+        /// The shape of a symbol of the given size centred on (centerx, centery). The chart, the
+        /// legend and the speech chart all draw their symbols with it.
+        /// </summary>
+        internal static Shape CreateMarker(CurveMarkers marker, double centerx, double centery, double size, Brush brush)
+        {
+            double r = size / 2;
+            Point c = new Point(centerx, centery);
+            Point n = new Point(centerx, centery - r), s = new Point(centerx, centery + r);
+            Point w = new Point(centerx - r, centery), e = new Point(centerx + r, centery);
+            Point nw = new Point(centerx - r, centery - r), ne = new Point(centerx + r, centery - r);
+            Point sw = new Point(centerx - r, centery + r), se = new Point(centerx + r, centery + r);
+            Geometry geometry;
+            bool filled = false;
+            switch (marker)
+            {
+                case CurveMarkers.Circum:
+                case CurveMarkers.CircumFree:
+                    geometry = new EllipseGeometry(c, r, r);
+                    break;
+                case CurveMarkers.CircumS:
+                    geometry = new EllipseGeometry(c, r, r);
+                    filled = true;
+                    break;
+                case CurveMarkers.RectS:
+                    geometry = new RectangleGeometry(new Rect(nw, se));
+                    filled = true;
+                    break;
+                case CurveMarkers.Triangel:
+                    geometry = Figures(true, new[] { n, se, sw });
+                    break;
+                case CurveMarkers.Archis:
+                case CurveMarkers.ArchisFree:
+                    geometry = Figures(false, new[] { ne, w, se });
+                    break;
+                case CurveMarkers.Brestw:
+                case CurveMarkers.BrestwFree:
+                    geometry = Figures(false, new[] { nw, e, sw });
+                    break;
+                case CurveMarkers.CrossDS:
+                    geometry = Figures(false, new[] { nw, se }, new[] { ne, sw });
+                    break;
+                case CurveMarkers.NoResp:
+                    geometry = Figures(false, new[] { nw, se }, new[] { new Point(centerx, centery + r), se, new Point(centerx + r, centery) });
+                    break;
+                case CurveMarkers.Sign1:
+                    geometry = Figures(false, new[] { sw, nw, ne });
+                    break;
+                case CurveMarkers.Sign2:
+                    geometry = Figures(false, new[] { nw, ne, se });
+                    break;
+                default:
+                    geometry = Figures(false, new[] { n, s }, new[] { w, e });
+                    break;
+            }
+            Path path = new Path { Data = geometry, Stroke = brush, StrokeThickness = Math.Max(1, size / 8), Fill = filled ? brush : null };
+            if (marker == CurveMarkers.CircumFree || marker == CurveMarkers.ArchisFree || marker == CurveMarkers.BrestwFree)
+            {
+                path.StrokeDashArray = new DoubleCollection { 1, 1 };
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// A geometry of one open or closed figure through each list of points.
+        /// </summary>
+        private static Geometry Figures(bool closed, params Point[][] figures)
+        {
+            PathGeometry geometry = new PathGeometry();
+            foreach (Point[] points in figures)
+            {
+                PathFigure figure = new PathFigure { StartPoint = points[0], IsClosed = closed };
+                figure.Segments.Add(new PolyLineSegment(points.Skip(1), true));
+                geometry.Figures.Add(figure);
+            }
+            return geometry;
         }
 
         #region RegisterDependancyProperties
