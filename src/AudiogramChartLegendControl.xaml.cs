@@ -1,6 +1,7 @@
 namespace AudiogramChartControl
 {
     using System;
+    using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Data;
@@ -318,6 +319,16 @@ namespace AudiogramChartControl
         /// </summary>
         private void ParseAudiogramData()
         {
+            this.Audiogram = null;
+            this.convertException = null;
+            try
+            {
+                this.Audiogram = new AudiogramCurves(((IAudiogramData)this._AudiogramData).AudioSession);
+            }
+            catch (Exception e)
+            {
+                this.convertException = e;
+            }
         }
 
         private Exception convertException;
@@ -327,6 +338,7 @@ namespace AudiogramChartControl
         /// </summary>
         public void Refresh()
         {
+            this.DumpLegends();
         }
 
         /// <summary>
@@ -374,7 +386,7 @@ namespace AudiogramChartControl
         /// <returns>Brush to use.</returns>
         private Brush GetBrush4Ear(Ear ear)
         {
-            return Brushes.Black;
+            return AudiogramChartControl.GetBrush4Ear(ear);
         }
 
         /// <summary>Dump out the legends for the known boilerplate.</summary>
@@ -385,6 +397,82 @@ namespace AudiogramChartControl
             if (this.UseWidth > 0 && this.UseHeight > 0)
             {
                 this.clearElements();
+                if (this.convertException != null)
+                {
+                    this.addElement(new TextBlock { Text = this.convertException.Message, FontSize = this.LegendFontSize });
+                }
+                else if (this._AudiogramData != null && this.Audiogram != null)
+                {
+                    // One row for each test type in the parsed session, tone types for Tone and
+                    // All, speech types for Speech and All, of the ears ShowEar shows: the symbol
+                    // in each ear's colour, then the text in LanguageCode's language.
+                    List<TestType> types = new List<TestType>();
+                    Dictionary<TestType, List<Ear>> ears = new Dictionary<TestType, List<Ear>>();
+                    void Collect(Ear ear, IEnumerable<KeyValuePair<int, TestType>> points)
+                    {
+                        if (this.ShowEar != Ear.Binural && ear != this.ShowEar)
+                        {
+                            return;
+                        }
+                        foreach (KeyValuePair<int, TestType> point in points)
+                        {
+                            if (!ears.ContainsKey(point.Value))
+                            {
+                                types.Add(point.Value);
+                                ears[point.Value] = new List<Ear>();
+                            }
+                            if (!ears[point.Value].Contains(ear))
+                            {
+                                ears[point.Value].Add(ear);
+                            }
+                        }
+                    }
+
+                    if (this.ShowLegendsForAudiogram != ShowLegendsForAudiogramEnum.Speech)
+                    {
+                        foreach (AudiogramMeassurements am in this.Audiogram.meassurements)
+                        {
+                            Collect(am.ear, am.Meassurements.Values);
+                        }
+                    }
+                    if (this.ShowLegendsForAudiogram != ShowLegendsForAudiogramEnum.Tone)
+                    {
+                        foreach (AudiogramSpeechMeassurements am in this.Audiogram.speechmeassurements)
+                        {
+                            Collect(am.ear, am.Meassurements.Values);
+                        }
+                    }
+
+                    double size = this.LegendIconSpacing * this.Scaling;
+                    foreach (TestType tt in types)
+                    {
+                        Grid row = new Grid { Height = this.LegendIconSpacing };
+                        CurveMarkers marker = LocaleMapper.Instance.LookupActualMarkerForLocale(tt, this.RegionCode);
+                        foreach (Ear ear in ears[tt])
+                        {
+                            Canvas symbol = new Canvas { Width = size, Height = this.LegendIconSpacing };
+                            System.Windows.Shapes.Line line = new System.Windows.Shapes.Line { X1 = size / 2, X2 = size / 2, Y1 = 0, Y2 = this.LegendIconSpacing };
+                            line.SetBinding(System.Windows.Shapes.Shape.StrokeProperty, this.symbolvertlinebrush);
+                            line.SetBinding(System.Windows.Shapes.Shape.StrokeThicknessProperty, this.symbolvertlinethickness);
+                            symbol.Children.Add(line);
+                            symbol.Children.Add(AudiogramChartControl.CreateMarker(marker, size / 2, this.LegendIconSpacing / 2, size, this.GetBrush4Ear(ear)));
+                            row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(size * 1.5) });
+                            Grid.SetColumn(symbol, row.ColumnDefinitions.Count - 1);
+                            row.Children.Add(symbol);
+                        }
+                        TestTypeText texts = LocaleMapper.Instance.LookupActualLegendTextForLocale(tt, this.LanguageCode);
+                        TextBlock text = new TextBlock
+                        {
+                            Text = texts != null ? texts.GetText(this.LanguageCode) : tt.ToString(),
+                            FontSize = this.LegendFontSize,
+                            VerticalAlignment = VerticalAlignment.Center
+                        };
+                        row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                        Grid.SetColumn(text, row.ColumnDefinitions.Count - 1);
+                        row.Children.Add(text);
+                        this.addElement(row);
+                    }
+                }
             }
         }
     }
