@@ -7,6 +7,7 @@ namespace AudiogramChartControl
     using System.Windows.Markup;
     using System.Windows.Media;
     using AudiogramChartControlFormat200;
+    using audtestInformationCNTLibrary;
     using System.Windows;
 
     /// <summary>
@@ -135,6 +136,11 @@ namespace AudiogramChartControl
         /// <param name="args">Arguments.</param>
         public static void OnAudiogramChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
+            if (obj is WordRecognitionTable table)
+            {
+                table._AudiogramData = args.NewValue;
+                table.Refresh();
+            }
         }
 
         private Exception convertException;
@@ -163,6 +169,116 @@ namespace AudiogramChartControl
         /// </summary>
         public void ParseAudiogramData()
         {
+            this._data = null;
+            try
+            {
+                if (this._AudiogramData is IAudiogramData data)
+                {
+                    this.audiogram = data.AudioSession;
+                    this._data = new WordRecognitionData
+                    {
+                        L = new WordRecognitionDataRow { ear = Ear.Left },
+                        R = new WordRecognitionDataRow { ear = Ear.Right },
+                        Binaural = new WordRecognitionDataRow { ear = Ear.Binural },
+                        SF = new WordRecognitionDataRow { ear = Ear.NoEar },
+                        SF_A = new WordRecognitionDataRow { ear = Ear.NoEar },
+                        SF_A2 = new WordRecognitionDataRow { ear = Ear.NoEar }
+                    };
+                    WordRecognitionDataRow[] rows = { this._data.L, this._data.R, this._data.Binaural, this._data.SF, this._data.SF_A, this._data.SF_A2 };
+                    foreach (WordRecognitionDataRow row in rows)
+                    {
+                        ClearWordRecognitionDataRow(row);
+                    }
+
+                    foreach (TSpeechTest test in this.audiogram.Value.audiometry.SpeechTests)
+                    {
+                        // The row by signal output: 22 air left, 21 air right, 20 air binaural,
+                        // 1 the speaker, whose row is chosen by the hearing-aid condition.
+                        int output = (int)test.signaloutput1;
+                        int hicondition = (int)test.hicondition;
+                        WordRecognitionDataRow dr =
+                            IsValid(output, new int[] { 22 }) ? this._data.L :
+                            IsValid(output, new int[] { 21 }) ? this._data.R :
+                            IsValid(output, new int[] { 20 }) ? this._data.Binaural :
+                            !IsValid(output, new int[] { 1 }) ? null :
+                            IsValid(hicondition, new int[] { 0 }) ? this._data.SF :
+                            IsValid(hicondition, new int[] { 1 }) ? this._data.SF_A :
+                            IsValid(hicondition, new int[] { 2 }) ? this._data.SF_A2 : null;
+                        if (dr == null)
+                        {
+                            continue;
+                        }
+
+                        foreach (int[] point in test.points)
+                        {
+                            // A test in speech noise (signal type 2 of 12) fills the Noise
+                            // columns, any other the Mask columns.
+                            if (IsValid((int)test.signaltype2, new int[] { 12 }))
+                            {
+                                dr.PctNoise = Int2String(point[(int)gField.Score]);
+                                dr.StimulusNoise = Int2String(point[(int)gField.Intensity1]);
+                                dr.Noise = Int2String(point[(int)gField.Intensity2]);
+                            }
+                            else
+                            {
+                                dr.PctMask = Int2String(point[(int)gField.Score]);
+                                dr.StimulusMask = Int2String(point[(int)gField.Intensity1]);
+                                dr.Mask = Int2String(point[(int)gField.Intensity2]);
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                this._data = null;
+                this.convertException = e;
+            }
+
+            this.WordRecognitionTableGrid.Children.Clear();
+            this.WordRecognitionTableGrid.RowDefinitions.Clear();
+            this.WordRecognitionTableGrid.ColumnDefinitions.Clear();
+            if (this.convertException != null)
+            {
+                this.WordRecognitionTableGrid.Children.Add(new TextBlock { Text = this.convertException.Message });
+                return;
+            }
+            if (this._data == null)
+            {
+                return;
+            }
+
+            // A header row, then a row for each ear row.
+            string[][] cells =
+            {
+                new string[] { string.Empty, "% (mask)", "Stimulus", "Mask", "% (noise)", "Stimulus", "Noise" },
+                Cells("L", this._data.L),
+                Cells("R", this._data.R),
+                Cells("Binaural", this._data.Binaural),
+                Cells("SF", this._data.SF),
+                Cells("SF aided", this._data.SF_A),
+                Cells("SF aided 2", this._data.SF_A2)
+            };
+            for (int c = 0; c < cells[0].Length; c++)
+            {
+                this.WordRecognitionTableGrid.ColumnDefinitions.Add(new ColumnDefinition());
+            }
+            for (int r = 0; r < cells.Length; r++)
+            {
+                this.WordRecognitionTableGrid.RowDefinitions.Add(new RowDefinition());
+                for (int c = 0; c < cells[r].Length; c++)
+                {
+                    TabularSpeech.AddCell(this.WordRecognitionTableGrid, new TextBlock { Text = cells[r][c] }, r, c, this.gridlinebrush, this.gridlinethickness);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The cells of one ear row: its label, then the Mask and the Noise columns.
+        /// </summary>
+        private static string[] Cells(string label, WordRecognitionDataRow dr)
+        {
+            return new string[] { label, dr.PctMask, dr.StimulusMask, dr.Mask, dr.PctNoise, dr.StimulusNoise, dr.Noise };
         }
 
         /// <summary>
@@ -174,6 +290,7 @@ namespace AudiogramChartControl
             // error never outlives the data it came from.
             this.audiogram = null;
             this.convertException = null;
+            this.ParseAudiogramData();
         }
 
         /// <summary>
@@ -182,16 +299,18 @@ namespace AudiogramChartControl
         /// <param name="dr">The <see cref="WordRecognitionTable.WordRecognitionDataRow"/> to clear.</param>
         private static void ClearWordRecognitionDataRow(WordRecognitionDataRow dr)
         {
+            dr.PctMask = dr.StimulusMask = dr.Mask = Int2String(Int32.MinValue);
+            dr.PctNoise = dr.StimulusNoise = dr.Noise = Int2String(Int32.MinValue);
         }
 
         /// <summary>
-        /// Determines whether the supplied array is to be considered valid.
+        /// Determines whether e is in the supplied set; a null set accepts any value.
         /// </summary>
-        /// <param name="vals">The array to examine.</param>
+        /// <param name="vals">The set to examine.</param>
         /// <returns><c>true</c> if valid, otherwise <c>false</c>.</returns>
         private static bool IsValid(int e, int[] vals)
         {
-            return true;
+            return AudiogramCurves.IsValid(e, vals);
         }
 
         /// <summary>
