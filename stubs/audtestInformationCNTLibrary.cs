@@ -1,6 +1,6 @@
 // Stand-in for the instrument's audtestInformationCNTLibrary assembly: the shape of one tone test
-// of an audiometry session and the codes it is stored with. Only the members the control library
-// reads are here.
+// of an audiometry session and the codes it is stored with. Only the members the control library,
+// its tests and its example use are here; the code enums hold the instrument's numbers.
 using System.Collections.Generic;
 
 namespace audtestInformationCNTLibrary
@@ -15,41 +15,31 @@ namespace audtestInformationCNTLibrary
 
     public enum TPointStatus
     {
-        Signalled = 1,
-        Automatic = 5
     }
 
     public enum TSignalType
     {
-        SweepTone = 1,
         Speech = 10,
         SpeechNoise = 12
     }
 
     public enum TSignalOutput
     {
-        Speaker = 1,
-        AirBinaural = 20,
         AirRight = 21,
         AirLeft = 22
     }
 
     public enum TPresentType
     {
-        Frequency = 1
     }
 
     public enum TAUXParm
     {
-        None = 0,
         SRT = 1
     }
 
     public enum THICondition
     {
-        Unaided = 0,
-        Aided = 1,
-        Aided2 = 2
     }
 
     public enum TDigFilter
@@ -60,14 +50,10 @@ namespace audtestInformationCNTLibrary
 
     public enum TTestMoment
     {
-        Unknown,
-        PreFitting
     }
 
     public enum AudiometryGraphTestName
     {
-        Tone,
-        Speech
     }
 
     /// <summary>Measurement conditions of one result of a point.</summary>
