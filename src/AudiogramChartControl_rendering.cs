@@ -10,7 +10,6 @@ using log4net;
 using System.Windows.Data;
 using System.Globalization;
 using System.Linq;
-using AudiogramChartControlFormat200;
 
 namespace AudiogramChartControl
 {
@@ -586,19 +585,7 @@ namespace AudiogramChartControl
         void ParseAudiogramData()
         {
             _AudiogramData = AudiogramAction;
-            Audiogram = null;
-            convertException = null;
-            if (_AudiogramData is IAudiogramData data)
-            {
-                try
-                {
-                    Audiogram = new AudiogramCurves(data.AudioSession);
-                }
-                catch (Exception e)
-                {
-                    convertException = e;
-                }
-            }
+            Audiogram = AudiogramCurves.Parse(_AudiogramData, out convertException);
         }
 
 

@@ -319,16 +319,7 @@ namespace AudiogramChartControl
         /// </summary>
         private void ParseAudiogramData()
         {
-            this.Audiogram = null;
-            this.convertException = null;
-            try
-            {
-                this.Audiogram = new AudiogramCurves(((IAudiogramData)this._AudiogramData).AudioSession);
-            }
-            catch (Exception e)
-            {
-                this.convertException = e;
-            }
+            this.Audiogram = AudiogramCurves.Parse(this._AudiogramData, out this.convertException);
         }
 
         private Exception convertException;

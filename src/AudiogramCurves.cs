@@ -822,6 +822,24 @@ namespace AudiogramChartControl
         }
 
         /// <summary>
+        /// The curves of a host's IAudiogramData; null when data is none, and null with the error
+        /// in convertException when the session can't be parsed.
+        /// </summary>
+        internal static AudiogramCurves Parse(object data, out Exception convertException)
+        {
+            convertException = null;
+            try
+            {
+                return data is IAudiogramData audiogramData ? new AudiogramCurves(audiogramData.AudioSession) : null;
+            }
+            catch (Exception e)
+            {
+                convertException = e;
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Notes whether an added tone point lies above 8 kHz or above 120 dB, which the chart
         /// reads to widen its axes.
         /// </summary>

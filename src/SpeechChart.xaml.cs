@@ -9,7 +9,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using BusinessLogic;
-using AudiogramChartControlFormat200;
 
 namespace AudiogramChartControl
 {
@@ -307,19 +306,7 @@ namespace AudiogramChartControl
         /// </summary>
         private void ParseAudiogramData()
         {
-            Audiogram = null;
-            convertException = null;
-            if (_AudiogramData is IAudiogramData data)
-            {
-                try
-                {
-                    Audiogram = new AudiogramCurves(data.AudioSession);
-                }
-                catch (Exception e)
-                {
-                    convertException = e;
-                }
-            }
+            Audiogram = AudiogramCurves.Parse(_AudiogramData, out convertException);
         }
 
         /// <summary>
