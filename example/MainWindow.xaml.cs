@@ -17,10 +17,15 @@ namespace AudiogramChartExample
             InitializeComponent();
             var session = new TAudioSession200 { audiometry = new TAudiometry() };
             int[] frequencies = { 250, 500, 1000, 2000, 4000, 8000 };
-            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.hlMasked, 22, 1, frequencies, new[] { 15, 20, 30, 40, 55, 65 }));
-            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.hlMasked, 21, 1, frequencies, new[] { 10, 10, 20, 35, 45, 60 }));
-            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.Unmasked, 22, 5, new[] { 1000 }, new[] { 100 }));
-            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.Unmasked, 21, 5, new[] { 1000 }, new[] { 95 }));
+            int[] left = { 15, 20, 30, 40, 55, 65 };
+            int[] right = { 10, 10, 20, 35, 45, 60 };
+            for (int i = 0; i < frequencies.Length; i++)
+            {
+                session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.hlMasked, 22, 1, frequencies[i], left[i]));
+                session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.hlMasked, 21, 1, frequencies[i], right[i]));
+            }
+            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.Unmasked, 22, 5, 1000, 100));
+            session.audiometry.NewTest2.Add(ToneTest(MaskingTest2.Unmasked, 21, 5, 1000, 95));
             session.audiometry.SpeechTests.Add(SpeechTest(TSignalOutput.AirLeft, 1, new[] { 40, Int32.MinValue, 30, 25 }, new[] { 60, Int32.MinValue, 80, 25 }));
             session.audiometry.SpeechTests.Add(SpeechTest(TSignalOutput.AirRight, 1, new[] { 35, Int32.MinValue, 40, 25 }, new[] { 55, Int32.MinValue, 90, 25 }));
             session.audiometry.SpeechTests.Add(SpeechTest(TSignalOutput.AirRight, 2, new[] { 70, Int32.MinValue, 100, 25 }));
@@ -43,7 +48,7 @@ namespace AudiogramChartExample
             };
         }
 
-        private static TAudTest ToneTest(MaskingTest2 condition, int output, int status, int[] frequencies, int[] levels)
+        private static TAudTest ToneTest(MaskingTest2 condition, int output, int status, int frequency, int level)
         {
             var test = new TAudTest();
             test.maskcond.MaskingCondition = condition;
@@ -51,12 +56,9 @@ namespace AudiogramChartExample
             test.maskcond.Level1 = output;
             test.maskcond.MaskLevel = 1;
             var run = new TNTest { Enabled = 1 };
-            for (int i = 0; i < frequencies.Length; i++)
-            {
-                var point = new TPoint2Blocks { pointstatus = status, pointfrequency = frequencies[i], pointlevel = levels[i] };
-                point.pointmeasurement.nresult.Add(new TMeasResult());
-                run.pointslist2.Add(point);
-            }
+            var point = new TPoint2Blocks { pointstatus = status, pointfrequency = frequency, pointlevel = level };
+            point.pointmeasurement.nresult.Add(new TMeasResult());
+            run.pointslist2.Add(point);
             test.ntest.Add(run);
             return test;
         }
