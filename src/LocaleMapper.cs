@@ -72,11 +72,11 @@ namespace AudiogramChartControl
                         }
                 };
         /// <summary>
-        /// Maps a caller's code to a symbol-set key. 64526 maps to 1043, which has no entry in
-        /// audiogramsymbols, so lookups for it throw LOC_MAP_NOT_FOUND.
+        /// Maps a caller's code to a symbol-set key. Both codes map to 44826, the one set in
+        /// audiogramsymbols.
         /// </summary>
         private readonly Dictionary<int, int> localemapping = new Dictionary<int, int>{
-            { 64526, 1043},
+            { 64526, 44826},
             { 44826, 44826}
         };
         private static LocaleMapper instance;

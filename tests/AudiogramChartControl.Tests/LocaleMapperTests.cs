@@ -50,15 +50,13 @@ namespace AudiogramChartControl.Tests
         }
 
         [Fact]
-        public void Code64526HasNoSymbolSet()
+        public void Code64526DrawsWithTheSymbolSetItMapsTo()
         {
             CurveType? forced;
 
-            var marker = Assert.Throws<AudiogramChartControlException>(() => Mapper.LookupActualMarkerForLocale(TestType.THR, 64526));
-            var curve = Assert.Throws<AudiogramChartControlException>(() => Mapper.LookupDrawCurveForLocale(TestType.THR, 64526, out forced));
-
-            Assert.Equal(AudiogramChartControlException.LOC_MAP_NOT_FOUND, marker.Code);
-            Assert.Equal(AudiogramChartControlException.LOC_MAP_NOT_FOUND, curve.Code);
+            Assert.Equal(CurveMarkers.Circum, Mapper.LookupActualMarkerForLocale(TestType.THR, 64526));
+            Assert.Equal(CurveType.Line, Mapper.LookupDrawCurveForLocale(TestType.THR, 64526, out forced));
+            Assert.True(Mapper.IsTestDefinedForLocale(TestType.THR, 64526));
         }
 
         [Fact]
