@@ -47,11 +47,8 @@ namespace AudiogramChartControl
             get => this._RegionCode;
             set
             {
-                // Zero and negative values become 840 before the list lookup.
+                // Zero and negative values become 840; any other region is kept.
                 value = (value > 0) ? value : 840;
-                // Accepted regions come from AudiogramChartControl.SupportedLCIDs, not from this
-                // control's own list, so editing that list changes what this setter keeps.
-                value = (AudiogramChartControl.SupportedLCIDs.Contains(value)) ? value : 840;
                 if (value != this._RegionCode)
                 {
                     this._RegionCode = value;

@@ -113,10 +113,8 @@ namespace AudiogramChartControl
             get => _RegionCode;
             set
             {
-                // Zero and negative values become 840, and so does a value missing from
-                // SupportedLCIDs, as the other controls do.
+                // Zero and negative values become 840; any other region is kept.
                 value = (value > 0) ? value : 840;
-                value = (SupportedLCIDs.Contains(value)) ? value : 840;
                 if (value != _RegionCode)
                 {
                     _RegionCode = value;

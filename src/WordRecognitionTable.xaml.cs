@@ -35,13 +35,8 @@ namespace AudiogramChartControl
             get => this._RegionCode;
             set
             {
-                // Zero and negative region values become 840 before the list check, so a value
-                // that was never set cannot reach the list lookup.
+                // Zero and negative region values become 840; any other region is kept.
                 value = (value > 0) ? value : 840;
-                // A region is kept only if it appears in SupportedLCIDs, which also gates
-                // LanguageCode. For example 0 becomes 840 at the line above, and 1030 is kept as
-                // it is.
-                value = (WordRecognitionTable.SupportedLCIDs.Contains(value)) ? value : 840;
                 // Refresh runs only when the stored value actually changes, so assigning the same
                 // region again does not redraw.
                 if (value != this._RegionCode)
@@ -341,8 +336,8 @@ namespace AudiogramChartControl
         };
 
         /// <summary>
-        /// This one public list gates both RegionCode and LanguageCode, so adding or removing an
-        /// entry changes what both setters accept.
+        /// This public list gates LanguageCode, so adding or removing an entry changes what that
+        /// setter accepts.
         /// </summary>
         public static List<int> SupportedLCIDs = new List<int>
             {
