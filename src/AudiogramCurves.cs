@@ -734,12 +734,10 @@ namespace AudiogramChartControl
                                             am.Meassurements.Add((int)tpb.pointfrequency, new KeyValuePair<int, TestType>((int)level, audtests.tt));
                                             meassurements.Add(am);
                                             NoteRange((int)tpb.pointfrequency, (int)level);
-                                            // Both break statements leave the point loop after the
-                                            // first matching point, even when its filter is not T1
-                                            // and nothing is added.
+                                            // The point loop ends at the first matching T1 point;
+                                            // a point with another filter lets the loop go on.
                                             break;
                                         }
-                                        break;
                                     }
                                 }
                             }
