@@ -39,24 +39,16 @@ namespace AudiogramChartControl.Tests
             Assert.Equal(CurveType.Specs, forced);
         }
 
-        [Fact]
-        public void UnknownCodeFallsBackTo44826()
+        [Theory]
+        [InlineData(840)]
+        [InlineData(64526)]
+        public void UnknownAndMappedCodesDrawWithThe44826Set(int code)
         {
             CurveType? forced;
 
-            Assert.Equal(CurveMarkers.Circum, Mapper.LookupActualMarkerForLocale(TestType.THR, 840));
-            Assert.Equal(CurveType.Line, Mapper.LookupDrawCurveForLocale(TestType.THR, 840, out forced));
-            Assert.True(Mapper.IsTestDefinedForLocale(TestType.THR, 840));
-        }
-
-        [Fact]
-        public void Code64526DrawsWithTheSymbolSetItMapsTo()
-        {
-            CurveType? forced;
-
-            Assert.Equal(CurveMarkers.Circum, Mapper.LookupActualMarkerForLocale(TestType.THR, 64526));
-            Assert.Equal(CurveType.Line, Mapper.LookupDrawCurveForLocale(TestType.THR, 64526, out forced));
-            Assert.True(Mapper.IsTestDefinedForLocale(TestType.THR, 64526));
+            Assert.Equal(CurveMarkers.Circum, Mapper.LookupActualMarkerForLocale(TestType.THR, code));
+            Assert.Equal(CurveType.Line, Mapper.LookupDrawCurveForLocale(TestType.THR, code, out forced));
+            Assert.True(Mapper.IsTestDefinedForLocale(TestType.THR, code));
         }
 
         [Fact]
