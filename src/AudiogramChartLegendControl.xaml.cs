@@ -251,7 +251,7 @@ namespace AudiogramChartControl
             this.InitializeComponent();
             // Every size change redraws the legends, because their layout depends on the usable
             // width and height.
-            SizeChanged += AudiogramChartControl_SizeChanged;
+            SizeChanged += AudiogramChartLegendControl_SizeChanged;
             this.symbolvertlinebrush = new Binding(nameof(this.SymbolVertLineBrush))
             {
                 Source = this
@@ -268,7 +268,7 @@ namespace AudiogramChartControl
             };
         }
 
-        private void AudiogramChartControl_SizeChanged(object sender, SizeChangedEventArgs e)
+        private void AudiogramChartLegendControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             this.DumpLegends();
         }
