@@ -978,23 +978,23 @@ namespace AudiogramChartControl
 
         public bool Validate
         (
-            int ScorePct,
+            int SpeechThresholdType,
             TSignalType tst1,
             TSignalOutput tso1,
             TAUXParm tap1,
             TSignalType tst2,
             THICondition hic,
             int Intensity1,
-            int Intencity2
+            int Intensity2
         )
         {
             return
-                IsValid(ScorePct, tspeechthresholdtype) &&
+                IsValid(SpeechThresholdType, tspeechthresholdtype) &&
                 IsValid(tst1.GetHashCode(), tsignaltype1) &&
                 IsValid(tso1.GetHashCode(), tsignaloutput1) &&
                 IsValid(tap1.GetHashCode(), tauxparam1) &&
                 IsValid(tst2.GetHashCode(), tsignaltype2) &&
-                AudiogramCurves.HasSpeechMaskingValues(Intensity1, Intencity2, tst2.GetHashCode(), tsignaltype2);
+                AudiogramCurves.HasSpeechMaskingValues(Intensity1, Intensity2, tst2.GetHashCode(), tsignaltype2);
 
         }
 
