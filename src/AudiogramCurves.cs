@@ -966,14 +966,12 @@ namespace AudiogramChartControl
             int MaskLevel
             )
         {
-            // Enum values are compared through GetHashCode, which for an int-based enum equals its
-            // numeric value.
             return
-                IsValid(tps.GetHashCode(), tpointstatus) &&
-                IsValid(tst1.GetHashCode(), tsignaltype1) &&
-                IsValid(tso1.GetHashCode(), tsignaloutput1) &&
-                IsValid(tpt1.GetHashCode(), tpresenttype) &&
-                AudiogramCurves.HasMaskingValues(MaskFreq, MaskLevel, tst2.GetHashCode(), tsignaltype2);
+                IsValid((int)tps, tpointstatus) &&
+                IsValid((int)tst1, tsignaltype1) &&
+                IsValid((int)tso1, tsignaloutput1) &&
+                IsValid((int)tpt1, tpresenttype) &&
+                AudiogramCurves.HasMaskingValues(MaskFreq, MaskLevel, (int)tst2, tsignaltype2);
         }
 
         public bool Validate
@@ -990,11 +988,11 @@ namespace AudiogramChartControl
         {
             return
                 IsValid(SpeechThresholdType, tspeechthresholdtype) &&
-                IsValid(tst1.GetHashCode(), tsignaltype1) &&
-                IsValid(tso1.GetHashCode(), tsignaloutput1) &&
-                IsValid(tap1.GetHashCode(), tauxparam1) &&
-                IsValid(tst2.GetHashCode(), tsignaltype2) &&
-                AudiogramCurves.HasSpeechMaskingValues(Intensity1, Intensity2, tst2.GetHashCode(), tsignaltype2);
+                IsValid((int)tst1, tsignaltype1) &&
+                IsValid((int)tso1, tsignaloutput1) &&
+                IsValid((int)tap1, tauxparam1) &&
+                IsValid((int)tst2, tsignaltype2) &&
+                AudiogramCurves.HasSpeechMaskingValues(Intensity1, Intensity2, (int)tst2, tsignaltype2);
 
         }
 
