@@ -158,9 +158,7 @@ namespace AudiogramChartControl
         public static void OnAudiogramChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
 
-            AudiogramChartControl tmp = (AudiogramChartControl)obj;
-
-            tmp.InvalidateVisual();
+            ((AudiogramChartControl)obj).InvalidateVisual();
         }
 
         private void UpdateMinSizes()
@@ -378,20 +376,20 @@ namespace AudiogramChartControl
             AutoSizeOnWidthHeight = true;
 
             // Two-way bindings of GridLineBrush and GridLineThickness onto this same control.
-            Binding gridlinebrush = new Binding("GridLineBrush")
+            gridlinebrush = new Binding("GridLineBrush")
             {
                 Source = this,
                 Mode = BindingMode.TwoWay
             };
             this.SetBinding(AudiogramChartControl.GridLineBrushProperty, gridlinebrush);
 
-            Binding gridlinethickess = new Binding
+            gridlinethickness = new Binding
             {
                 Source = this,
                 Mode = BindingMode.TwoWay,
                 Path = new PropertyPath("GridLineThickness")
             };
-            this.SetBinding(AudiogramChartControl.GridLineThicknessProperty, gridlinethickess);
+            this.SetBinding(AudiogramChartControl.GridLineThicknessProperty, gridlinethickness);
             InitializeComponent();
             this.SizeChanged += AudiogramChartControl_SizeChanged;
         }
