@@ -148,7 +148,7 @@ namespace AudiogramChartControl
         }
         public object AudiogramAction
         {
-            get { return (object)GetValue(AudiogramActionProperty); }
+            get { return GetValue(AudiogramActionProperty); }
             set { SetValue(AudiogramActionProperty, value); }
         }
         /// <summary>

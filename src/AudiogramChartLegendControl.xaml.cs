@@ -198,7 +198,7 @@ namespace AudiogramChartControl
         {
             get
             {
-                return (object)this.GetValue(AudiogramActionProperty);
+                return this.GetValue(AudiogramActionProperty);
             }
             set
             {
@@ -233,7 +233,7 @@ namespace AudiogramChartControl
              DependencyProperty.Register("AudiogramAction",
                                      typeof(Object),
                                      typeof(AudiogramChartLegendControl),
-                                     new FrameworkPropertyMetadata((Object)null, FrameworkPropertyMetadataOptions.AffectsRender,
+                                     new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender,
                                                                    OnAudiogramChanged));
 
         private readonly Binding symbolvertlinebrush;

@@ -89,7 +89,7 @@ namespace AudiogramChartControl
         /// The bound value is typed as object, so any data type can be assigned; AffectsRender
         /// makes every change request a new render pass.
         /// </summary>
-        public object AudiogramAction { get { return (object)GetValue(AudiogramActionProperty); } set { SetValue(AudiogramActionProperty, value); } }
+        public object AudiogramAction { get { return GetValue(AudiogramActionProperty); } set { SetValue(AudiogramActionProperty, value); } }
 
         public static void OnAudiogramChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {

@@ -97,7 +97,7 @@ namespace AudiogramChartControl
         {
             get
             {
-                return (object)this.GetValue(AudiogramActionProperty);
+                return this.GetValue(AudiogramActionProperty);
             }
             set
             {
@@ -117,7 +117,7 @@ namespace AudiogramChartControl
         public static DependencyProperty AudiogramActionProperty = DependencyProperty.Register("AudiogramAction",
                                                                                                     typeof(Object),
                                                                                                     typeof(WordRecognitionTable),
-                                                                                                    new FrameworkPropertyMetadata((Object)null,
+                                                                                                    new FrameworkPropertyMetadata(null,
                                                                                                         FrameworkPropertyMetadataOptions.AffectsRender,
                                                                                                         WordRecognitionTable.OnAudiogramChanged));
 
