@@ -18,7 +18,7 @@ namespace AudiogramChartControl
     /// or <see cref="AudiogramDef"/> objects. Both Audiogram types must be created by or adapted by a
     /// audiometry test instrument.
     /// </example>
-    public partial class AudiogramChartLegendControl : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
+    public partial class AudiogramChartLegendControl : System.Windows.Controls.UserControl
     {
         private int _RegionCode;
 

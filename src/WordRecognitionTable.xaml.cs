@@ -4,7 +4,6 @@ namespace AudiogramChartControl
     using System.Collections.Generic;
     using System.Windows.Controls;
     using System.Windows.Data;
-    using System.Windows.Markup;
     using System.Windows.Media;
     using AudiogramChartControlFormat200;
     using audtestInformationCNTLibrary;
@@ -13,7 +12,7 @@ namespace AudiogramChartControl
     /// <summary>
     /// Interaction logic for WordRecognitionTable.xaml
     /// </summary>
-    public partial class WordRecognitionTable : UserControl, IComponentConnector
+    public partial class WordRecognitionTable : UserControl
     {
         private int _RegionCode;
 
