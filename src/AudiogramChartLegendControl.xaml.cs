@@ -48,7 +48,7 @@ namespace AudiogramChartControl
             set
             {
                 // Zero and negative values become 840; any other region is kept.
-                value = (value > 0) ? value : 840;
+                value = (value > 0) ? value : (int)BusinessLogic.RegionCode.US;
                 if (value != this._RegionCode)
                 {
                     this._RegionCode = value;

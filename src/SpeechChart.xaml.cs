@@ -114,7 +114,7 @@ namespace AudiogramChartControl
             set
             {
                 // Zero and negative values become 840; any other region is kept.
-                value = (value > 0) ? value : 840;
+                value = (value > 0) ? value : (int)BusinessLogic.RegionCode.US;
                 if (value != _RegionCode)
                 {
                     _RegionCode = value;

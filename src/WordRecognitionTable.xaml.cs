@@ -35,7 +35,7 @@ namespace AudiogramChartControl
             set
             {
                 // Zero and negative region values become 840; any other region is kept.
-                value = (value > 0) ? value : 840;
+                value = (value > 0) ? value : (int)BusinessLogic.RegionCode.US;
                 // Refresh runs only when the stored value actually changes, so assigning the same
                 // region again does not redraw.
                 if (value != this._RegionCode)
