@@ -207,7 +207,7 @@ namespace AudiogramChartControl
                         {
                             // A test in speech noise (signal type 2 of 12) fills the Noise
                             // columns, any other the Mask columns.
-                            if (IsValid((int)test.signaltype2, new int[] { 12 }))
+                            if (IsValid((int)test.signaltype2, new int[] { (int)TSignalType.SpeechNoise }))
                             {
                                 dr.PctNoise = Int2String(point[(int)gField.Score]);
                                 dr.StimulusNoise = Int2String(point[(int)gField.Intensity1]);
